@@ -1,0 +1,13 @@
+using UnityEngine;
+
+[System.Serializable]
+public partial class VerticalScrollerAlt : MonoBehaviour {
+	public VerticalScrollerAlt() {
+		scrollSpeed = 0.25f;
+	}
+	
+	public virtual void FixedUpdate () {
+		var offset  = Time.time * scrollSpeed;
+		renderer.material.mainTextureOffset = new Vector2 (0, offset);
+	}
+}
