@@ -2,6 +2,8 @@ using UnityEngine;
 
 [System.Serializable]
 public partial class HorizontalScroller : MonoBehaviour {
+	public float scrollSpeed;
+
 	public HorizontalScroller() {
 		scrollSpeed = 0.25f;
 	}

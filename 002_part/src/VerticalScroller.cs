@@ -2,6 +2,8 @@ using UnityEngine;
 
 [System.Serializable]
 public partial class VerticalScroller : MonoBehaviour {
+	public float scrollSpeed;
+
 	public VerticalScroller() {
 		scrollSpeed = 0.25f;
 	}

@@ -2,6 +2,8 @@ using UnityEngine;
 
 [System.Serializable]
 public partial class VerticalScrollerAlt : MonoBehaviour {
+	public float scrollSpeed;
+
 	public VerticalScrollerAlt() {
 		scrollSpeed = 0.25f;
 	}

@@ -8,6 +8,13 @@ public class BaseBuilding : MonoBehaviour
       BLUE,
    };
 
+   public enum TeamType
+   {
+      TEAM_NEUTRAL = 0,
+      TEAM_FRIENDLY = 1,
+      TEAM_ENEMY = 2,
+   };
+
    public Material materialBeamBlue;
    public Material materialBeamYellow;
    

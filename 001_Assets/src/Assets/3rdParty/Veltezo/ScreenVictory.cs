@@ -123,7 +123,7 @@ public class ScreenVictory : ScreenBase {
 		int captured = 0;
 		foreach(GameObject building in buildings)
 		{
-			if(building.GetComponent<BaseBuilding>().Team() == (int)BaseBuilding.Teams.TEAM_YELLOW && !building.GetComponent<BaseBuilding>().IgnoredByStats)
+			if(building.GetComponent<BaseBuilding>().Team() == (int)BaseBuilding.TeamType.TEAM_FRIENDLY && !building.GetComponent<BaseBuilding>().IgnoredByStats)
 				++captured;
 		}
 		

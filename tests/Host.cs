@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// the stand-ins' state is static: one test at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The host's part, as the engine would play it: scenes built in code, input fed to the stand-ins, frames
+// run. Positions are in the game's 480x320 space. Each test starts from Engine.Reset.
+public abstract class Host
+{
+	public const float FrameTime = 1.0f / 30.0f;
+
+	// the game's Debug.Log lines
+	protected readonly StringWriter Log = new StringWriter();
+
+	protected Host()
+	{
+		Engine.Reset();
+		Console.SetError(Log);
+	}
+
+	protected static void Scene(string name, Action build = null)
+	{
+		Engine.Scenes.Add(new KeyValuePair<string, Action>(name, build));
+	}
+
+	protected static void Load(string name, Action build)
+	{
+		Scene(name, build);
+		Application.LoadLevel(name);
+	}
+
+	// a level scene, run through its countdown into gameplay
+	protected static void Play(Action extra = null)
+	{
+		Load("1-2", () => { Level.Build(); if (extra != null) extra(); });
+		Run(3.1f);
+	}
+
+	protected static void Run(float seconds)
+	{
+		for (int i = 0; i < seconds / FrameTime; i++)
+		{
+			Engine.Frame(FrameTime);
+		}
+	}
+
+	protected static void Click(float x, float y)
+	{
+		Engine.Mouse(Scale2D.WorldPosition(new Vector3(x, y, 0)), true);
+		Engine.Frame(FrameTime);
+		Engine.Mouse(Scale2D.WorldPosition(new Vector3(x, y, 0)), false);
+		Engine.Frame(FrameTime);
+	}
+
+	protected static void Press(OuyaButton button)
+	{
+		OuyaInput.SetButton(button, true);
+		Engine.Frame(FrameTime);
+		OuyaInput.SetButton(button, false);
+		Engine.Frame(FrameTime);
+	}
+
+	protected static void MoveCursor(float x, float y)
+	{
+		for (int i = 0; i < 2000 && !Level.MoveCursor(new Vector3(x, y, 0)); i++)
+		{
+			Engine.Frame(FrameTime);
+		}
+	}
+
+	protected static T Find<T>(string name) where T : Component
+	{
+		return GameObject.Find(name).GetComponent<T>();
+	}
+
+	protected static int Count(string tag)
+	{
+		return GameObject.FindGameObjectsWithTag(tag).Length;
+	}
+}
