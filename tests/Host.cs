@@ -48,6 +48,15 @@ public abstract class Host
 		}
 	}
 
+	protected static void RunUntil(System.Func<bool> condition, float seconds = 30)
+	{
+		for (int i = 0; i < seconds / FrameTime && !condition(); i++)
+		{
+			Engine.Frame(FrameTime);
+		}
+		Assert.True(condition());
+	}
+
 	protected static void Click(float x, float y)
 	{
 		Engine.Mouse(Scale2D.WorldPosition(new Vector3(x, y, 0)), true);
