@@ -103,6 +103,7 @@ namespace UnityEngine
 			s_Destroy.Clear();
 			Scenes.Clear();
 			s_iPendingLevel = s_iLoadedLevel = -1;
+			s_bInFrame = s_bLoading = false;
 			Time.Reset();
 			Input.s_bHeld = false;
 			Input.s_Keys.Clear();
