@@ -3,13 +3,6 @@ using Xunit;
 
 public class FrontEndTests : Host
 {
-	static GameObject Child(string name, Transform parent, float x, float y, params System.Type[] components)
-	{
-		GameObject child = Level.Make(name, x, y, 30, components);
-		child.transform.parent = parent;
-		return child;
-	}
-
 	// the 3D map scene; the level select comes first, as the map's Start sets it up
 	static void Map()
 	{

@@ -86,8 +86,38 @@ public abstract class Host
 		return GameObject.Find(name).GetComponent<T>();
 	}
 
+	protected static GameObject Child(string name, Transform parent, float x, float y, params Type[] components)
+	{
+		GameObject child = Level.Make(name, x, y, 30, components);
+		child.transform.parent = parent;
+		return child;
+	}
+
+	// the level's missile explosion
+	protected static Transform Explosion
+	{
+		get { return Find<Controls>("Background").prefabMissile.GetComponent<Missile>().prefabExplosion; }
+	}
+
+	// troops of a team standing at a point: launched at the enemy's building, but not for a minute
+	protected static void Troops(int count, int team, float x, float y)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			Transform troop = (Transform)UnityEngine.Object.Instantiate(Find<BaseBuilding>("Yours").prefabTroop);
+			troop.GetComponent<Sprite>().position = new Vector3(x, y, 0);
+			troop.GetComponent<Troop>().Launch(Find<BaseBuilding>("Enemy").transform, 60, new Vector3(0, 0, 0));
+			troop.GetComponent<Troop>().SetTeam(team);
+		}
+	}
+
 	protected static int Count(string tag)
 	{
 		return GameObject.FindGameObjectsWithTag(tag).Length;
+	}
+
+	protected static int TroopsOf(int team)
+	{
+		return Array.FindAll(GameObject.FindGameObjectsWithTag("Troop"), t => t.GetComponent<Troop>().Team() == team).Length;
 	}
 }

@@ -8,20 +8,6 @@ public class LevelTests : Host
 
 	static GamePlay Background { get { return Find<GamePlay>("Background"); } }
 
-	static Transform Explosion { get { return Find<Controls>("Background").prefabMissile.GetComponent<Missile>().prefabExplosion; } }
-
-	// troops of a team standing at a point: launched at the enemy's building, but not for a minute
-	static void Troops(int count, int team, float x, float y)
-	{
-		for (int i = 0; i < count; i++)
-		{
-			Transform troop = (Transform)Object.Instantiate(Yours.prefabTroop);
-			troop.GetComponent<Sprite>().position = new Vector3(x, y, 0);
-			troop.GetComponent<Troop>().Launch(Enemy.transform, 60, new Vector3(0, 0, 0));
-			troop.GetComponent<Troop>().SetTeam(team);
-		}
-	}
-
 	[Fact]
 	public void TheLevelStartsThroughItsTextPanelAndCountdown()
 	{
@@ -157,7 +143,7 @@ public class LevelTests : Host
 		Troops(2, 1, 240, 300);
 		Run(2);
 		Assert.Equal(4, Count("Troop"));
-		Assert.Equal(2, System.Array.FindAll(GameObject.FindGameObjectsWithTag("Troop"), t => t.GetComponent<Troop>().Team() == 1).Length);
+		Assert.Equal(2, TroopsOf(1));
 	}
 
 	[Fact]
