@@ -152,6 +152,11 @@ public class FrontEndTests : Host
 		Assert.Equal(TheMap.Planets[2].position.x, TheMap.camera3D.transform.position.x);
 		Assert.Equal(new[] { false, false, true, false }, System.Array.ConvertAll(TheMap.Planets, p => p.GetComponent<Rotate3DMap>().enabled)[0..4]);
 		Assert.NotEqual(moon.w, GameObject.Find("Moon").transform.localRotation.w);
+		Quaternion current = TheMap.Planets[2].localRotation;
+		Quaternion other = TheMap.Planets[3].localRotation;
+		Run(0.5f);
+		Assert.NotEqual(current.w, TheMap.Planets[2].localRotation.w);
+		Assert.Equal(other.w, TheMap.Planets[3].localRotation.w);
 
 		OuyaInput.SetAxis(OuyaAxis.LX, -1);
 		Run(0.1f);

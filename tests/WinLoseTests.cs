@@ -24,6 +24,9 @@ public class WinLoseTests : Host
 		Assert.Equal(0, PlayerPrefs.GetInt("StarCaptured0-1", 0));
 		Assert.Equal(2, PlayerPrefs.GetInt("LevelReached", 0));
 		Assert.Equal(0f, Time.timeScale);
+		Run(1.7f);
+		Assert.True(victory.starsOn[0].renderer.enabled);
+		Assert.Null(GameObject.Find("StarBurst1"));
 
 		Click(315, 90);
 		Run(0.6f);
