@@ -18,7 +18,7 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 		internal static bool s_bBuildingTemplate;
 		static readonly List<Object> s_Destroy = new List<Object>();
-		static readonly Dictionary<string, MethodInfo> s_Messages = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_Messages = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 		static bool s_bLoading;
 		static bool s_bInFrame;
 		static int s_iPendingLevel = -1;
@@ -168,7 +168,7 @@ namespace UnityEngine
 		internal static void Send(MonoBehaviour behaviour, string message)
 		{
 			Type type = behaviour.GetType();
-			string key = type.FullName + "." + message;
+			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, message);
 			MethodInfo method;
 			if (!s_Messages.TryGetValue(key, out method))
 			{

@@ -5,18 +5,23 @@ using UnityEngine;
 public class BDAudio : MonoBehaviour
 {
 	bool m_bFlaggedForRemoval = false;
+	AudioSource m_Source;
+
+	void Awake()
+	{
+		m_Source = GetComponent<AudioSource>();
+	}
 
 	public void Play(AudioClip clip, float fVolume)
 	{
-		AudioSource source = GetComponent<AudioSource>();
-		source.clip = clip;
-		source.volume = fVolume;
-		source.Play();
+		m_Source.clip = clip;
+		m_Source.volume = fVolume;
+		m_Source.Play();
 	}
 
 	public void SetLooping(bool bFlag)
 	{
-		GetComponent<AudioSource>().loop = bFlag;
+		m_Source.loop = bFlag;
 	}
 
 	public void SetFlaggedForRemoval(bool bFlag)
@@ -26,9 +31,9 @@ public class BDAudio : MonoBehaviour
 
 	void Update()
 	{
-		if (m_bFlaggedForRemoval || !GetComponent<AudioSource>().isPlaying)
+		if (m_bFlaggedForRemoval || !m_Source.isPlaying)
 		{
-			GetComponent<AudioSource>().Stop();
+			m_Source.Stop();
 			Destroy(gameObject);
 		}
 	}
