@@ -70,19 +70,24 @@ public static class OuyaSDK
 		}
 	}
 
-	static readonly List<object> s_Listeners = new List<object>();
+	// the listeners registered for one kind, as the SDK keeps them
+	static class Listeners<T>
+	{
+		internal static readonly List<T> s_List = new List<T>();
+	}
+
 	static OuyaGameObject s_GameObject;
 
-	public static void registerGetProductsListener(IGetProductsListener listener) { s_Listeners.Add(listener); }
-	public static void unregisterGetProductsListener(IGetProductsListener listener) { s_Listeners.Remove(listener); }
-	public static void registerPurchaseListener(IPurchaseListener listener) { s_Listeners.Add(listener); }
-	public static void unregisterPurchaseListener(IPurchaseListener listener) { s_Listeners.Remove(listener); }
-	public static void registerGetReceiptsListener(IGetReceiptsListener listener) { s_Listeners.Add(listener); }
-	public static void unregisterGetReceiptsListener(IGetReceiptsListener listener) { s_Listeners.Remove(listener); }
-	public static void registerMenuButtonUpListener(IMenuButtonUpListener listener) { s_Listeners.Add(listener); }
-	public static void unregisterMenuButtonUpListener(IMenuButtonUpListener listener) { s_Listeners.Remove(listener); }
-	public static void registerMenuAppearingListener(IMenuAppearingListener listener) { s_Listeners.Add(listener); }
-	public static void unregisterMenuAppearingListener(IMenuAppearingListener listener) { s_Listeners.Remove(listener); }
+	public static void registerGetProductsListener(IGetProductsListener listener) { Listeners<IGetProductsListener>.s_List.Add(listener); }
+	public static void unregisterGetProductsListener(IGetProductsListener listener) { Listeners<IGetProductsListener>.s_List.Remove(listener); }
+	public static void registerPurchaseListener(IPurchaseListener listener) { Listeners<IPurchaseListener>.s_List.Add(listener); }
+	public static void unregisterPurchaseListener(IPurchaseListener listener) { Listeners<IPurchaseListener>.s_List.Remove(listener); }
+	public static void registerGetReceiptsListener(IGetReceiptsListener listener) { Listeners<IGetReceiptsListener>.s_List.Add(listener); }
+	public static void unregisterGetReceiptsListener(IGetReceiptsListener listener) { Listeners<IGetReceiptsListener>.s_List.Remove(listener); }
+	public static void registerMenuButtonUpListener(IMenuButtonUpListener listener) { Listeners<IMenuButtonUpListener>.s_List.Add(listener); }
+	public static void unregisterMenuButtonUpListener(IMenuButtonUpListener listener) { Listeners<IMenuButtonUpListener>.s_List.Remove(listener); }
+	public static void registerMenuAppearingListener(IMenuAppearingListener listener) { Listeners<IMenuAppearingListener>.s_List.Add(listener); }
+	public static void unregisterMenuAppearingListener(IMenuAppearingListener listener) { Listeners<IMenuAppearingListener>.s_List.Remove(listener); }
 
 	public static bool isIAPInitComplete() { return true; }
 
@@ -90,7 +95,7 @@ public static class OuyaSDK
 	{
 		Answer(delegate
 		{
-			foreach (IGetReceiptsListener listener in Listeners<IGetReceiptsListener>())
+			foreach (IGetReceiptsListener listener in Listeners<IGetReceiptsListener>.s_List.ToArray())
 			{
 				listener.OuyaGetReceiptsOnSuccess(new List<Receipt>());
 			}
@@ -101,7 +106,7 @@ public static class OuyaSDK
 	{
 		Answer(delegate
 		{
-			foreach (IPurchaseListener listener in Listeners<IPurchaseListener>())
+			foreach (IPurchaseListener listener in Listeners<IPurchaseListener>.s_List.ToArray())
 			{
 				listener.OuyaPurchaseOnCancel();
 			}
@@ -111,19 +116,14 @@ public static class OuyaSDK
 	// for the host: the console's menu button, pressed and released
 	public static void MenuButtonUp()
 	{
-		foreach (IMenuButtonUpListener listener in Listeners<IMenuButtonUpListener>())
+		foreach (IMenuButtonUpListener listener in Listeners<IMenuButtonUpListener>.s_List.ToArray())
 		{
 			listener.OuyaMenuButtonUp();
 		}
-		foreach (IMenuAppearingListener listener in Listeners<IMenuAppearingListener>())
+		foreach (IMenuAppearingListener listener in Listeners<IMenuAppearingListener>.s_List.ToArray())
 		{
 			listener.OuyaMenuAppearing();
 		}
-	}
-
-	static List<T> Listeners<T>()
-	{
-		return s_Listeners.FindAll(l => l is T).ConvertAll(l => (T)l);
 	}
 
 	static void Answer(System.Action answer)
@@ -139,6 +139,10 @@ public static class OuyaSDK
 
 	internal static void Clear()
 	{
-		s_Listeners.Clear();
+		Listeners<IGetProductsListener>.s_List.Clear();
+		Listeners<IPurchaseListener>.s_List.Clear();
+		Listeners<IGetReceiptsListener>.s_List.Clear();
+		Listeners<IMenuButtonUpListener>.s_List.Clear();
+		Listeners<IMenuAppearingListener>.s_List.Clear();
 	}
 }

@@ -88,9 +88,9 @@ public class ProgressTests : Host
 		manager.PurchaseGame();
 		Assert.Contains("Attempting to purchase when purchase already requested", Log.ToString());
 		Engine.Frame(FrameTime);
-		Assert.Contains("Requesting purchase...", Log.ToString());
 		Engine.Frame(FrameTime);
-		Assert.Contains("OuyaPurchaseOnCancel", Log.ToString());
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(Log.ToString(), "Requesting purchase\\.\\.\\."));
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(Log.ToString(), "OuyaPurchaseOnCancel"));
 		Assert.False(manager.GamePurchased);
 		Assert.Equal(0, PlayerPrefs.GetInt("GamePurchased", 0));
 
