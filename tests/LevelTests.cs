@@ -338,6 +338,15 @@ public class LevelTests : Host
 		Run(0.1f);
 		Assert.True(Find<ScreenVictory>("SummaryPanel_Victory(Clone)").starsOn[2].gameObject.active);
 		Assert.Equal(1, PlayerPrefs.GetInt("StarBonus0-1", 0));
+
+		// retried and won without the star: the saved star stays
+		Press(OuyaButton.U);
+		Run(3.7f);
+		Find<BaseBuilding>("Yours2").LaunchAttack(Enemy.transform);
+		RunUntil(() => GameObject.Find("SummaryPanel_Victory(Clone)") != null);
+		Run(0.1f);
+		Assert.False(Find<ScreenVictory>("SummaryPanel_Victory(Clone)").starsOn[2].gameObject.active);
+		Assert.Equal(1, PlayerPrefs.GetInt("StarBonus0-1", 0));
 	}
 
 	[Fact]

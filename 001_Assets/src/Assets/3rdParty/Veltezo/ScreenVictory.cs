@@ -154,7 +154,8 @@ public class ScreenVictory : ScreenBase {
 			starsOn[2].gameObject.active = false;
 		}
 		
-		PlayerPrefs.SetInt("StarBonus"+m_gamePlay.World + "-" + m_gamePlay.Level, bonusCollected);
+		if (PlayerPrefs.GetInt("StarBonus"+m_gamePlay.World + "-" + m_gamePlay.Level,0) == 0)
+			PlayerPrefs.SetInt("StarBonus"+m_gamePlay.World + "-" + m_gamePlay.Level, bonusCollected);
 	}
 	
 	public override void EnterStateHidden()
