@@ -25,7 +25,8 @@ public class BossTests : Host
 			boss.PathPositions = new[] { new Vector3(300, 200, 0), new Vector3(400, 200, 0) };
 			boss.MoveSpeed = 50;
 			boss.Range = 150;
-			boss.BurriedTime = boss.TimeTillBurry = 2;
+			boss.BurriedTime = 2;
+			boss.TimeTillBurry = 1.5f;
 			boss.BurriedSpawnMin = boss.BurriedSpawnMax = 0.5f;
 			boss.TriggerPhase2Health = 50;
 			boss.gun = Child("Gun", boss.transform, 300, 200, typeof(MeshRenderer)).transform;
@@ -44,7 +45,7 @@ public class BossTests : Host
 		Assert.True(building.GetComponent<Sprite>().position.x > 310);
 		Assert.True(Count("Troop") < 3);
 
-		Run(1);
+		Run(0.5f);
 		Assert.False(building.renderer.enabled);
 		Assert.False(building.Targettable);
 		Run(1);
@@ -100,6 +101,9 @@ public class BossTests : Host
 		Run(0.1f);
 		Assert.Null(GameObject.Find("Boss51"));
 		Assert.NotNull(GameObject.Find("Explosion(Clone)"));
+		// a restart with a boss alive brings no explosion into the new level
+		Application.LoadLevel("1-2");
+		Assert.Null(GameObject.Find("Explosion(Clone)"));
 	}
 
 	[Fact]

@@ -44,6 +44,7 @@ public class EffectsTests : Host
 		Click(180, 160);
 		Assert.False(Find<UIButton>("ButtonResume").Active());
 		Assert.Equal(0.2f, GameObject.Find("ButtonResume").guiTexture.color.a);
+		Engine.Frame(FrameTime);
 		Assert.False(GameManager.Instance.Paused());
 	}
 
@@ -73,5 +74,15 @@ public class EffectsTests : Host
 		Assert.InRange(Find<Renderer>("Timed").material.color.a, 0.5f, 0.95f);
 		Run(1.5f);
 		Assert.Null(GameObject.Find("Timed"));
+
+		// a new on-time counts from the first tick; stopped while off, it finishes visible
+		Flash flash = Find<Flash>("Flash");
+		flash.renderer.enabled = true;
+		flash.StartFlash(0.5f, 0.1f, 0);
+		Run(0.15f);
+		Assert.True(flash.renderer.enabled);
+		RunUntil(() => !flash.renderer.enabled);
+		flash.StopFlash();
+		Assert.True(flash.renderer.enabled);
 	}
 }

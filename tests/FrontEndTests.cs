@@ -111,7 +111,7 @@ public class FrontEndTests : Host
 		Run(0.5f);
 		Assert.Equal("1. Planet1 - 0", TheMap.textPlanetName.text);
 		Assert.Equal("0 / 8 Completed", TheMap.textPlanetCompletion.text);
-		Assert.Equal("0 / 215", TheMap.textStarsCollected.text);
+		Assert.Equal("0 / 191", TheMap.textStarsCollected.text);
 		Assert.Null(GameObject.Find("ButtonNext"));
 		Assert.Null(GameObject.Find("ButtonPrevious"));
 		Assert.Equal("Pick a planet", Find<TextPanel>("TextPanel").textMesh.text);
@@ -140,7 +140,7 @@ public class FrontEndTests : Host
 		Run(0.1f);
 		Assert.Equal("2. Planet2 - 3", TheMap.textPlanetName.text);
 		Assert.Equal("3 / 8 Completed", TheMap.textPlanetCompletion.text);
-		Assert.Equal("2 / 215", TheMap.textStarsCollected.text);
+		Assert.Equal("2 / 191", TheMap.textStarsCollected.text);
 		Quaternion moon = GameObject.Find("Moon").transform.localRotation;
 
 		Press(OuyaButton.RT);

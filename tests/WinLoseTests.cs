@@ -7,7 +7,8 @@ public class WinLoseTests : Host
 	public void CapturingTheLastEnemyBuildingShowsTheVictoryPanelAndNextGoesOn()
 	{
 		Scene("1-3");
-		Play();
+		PlayerPrefs.SetInt("UnlockedLevel", 5);
+		Play(() => Level.Building<BaseBuilding>("Ignored", 1, 240, 60, 10).IgnoredByStats = true);
 		MoveCursor(120, 160);
 		OuyaInput.SetButton(OuyaButton.RT, true);
 		MoveCursor(360, 160);
@@ -23,6 +24,7 @@ public class WinLoseTests : Host
 		Assert.Equal(1, PlayerPrefs.GetInt("StarTime0-1", 0));
 		Assert.Equal(0, PlayerPrefs.GetInt("StarCaptured0-1", 0));
 		Assert.Equal(2, PlayerPrefs.GetInt("LevelReached", 0));
+		Assert.Equal(5, PlayerPrefs.GetInt("UnlockedLevel", 0));
 		Assert.Equal(0f, Time.timeScale);
 		Run(1.7f);
 		Assert.True(victory.starsOn[0].renderer.enabled);

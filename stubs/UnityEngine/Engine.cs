@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop, and the host's one entry to it. Not Unity: the host (the example, a
 // test) names each scene's builder, feeds input and runs frames; Awake, Start, FixedUpdate, Update,
-// LateUpdate and OnDestroy are sent as Unity sends them, Destroy and LoadLevel take effect at the frame's end.
+// LateUpdate, OnGUI and OnDestroy are sent as Unity sends them, Destroy and LoadLevel take effect at the frame's end.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,6 +20,7 @@ namespace UnityEngine
 		static readonly List<Object> s_Destroy = new List<Object>();
 		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_Messages = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 		static bool s_bLoading;
+		internal static bool s_bLoadingLevel;
 		static bool s_bInFrame;
 		static int s_iPendingLevel = -1;
 		internal static int s_iLoadedLevel = -1;
@@ -39,15 +40,14 @@ namespace UnityEngine
 				}
 			}
 			List<MonoBehaviour> started = s_Behaviours.FindAll(b => b.m_bStarted);
-			foreach (string message in new[] { "FixedUpdate", "Update", "LateUpdate" })
+			// one FixedUpdate for each fixed step of game time that the frame covers: none while paused, or in a short frame
+			for (; Time.fixedTime + Time.fixedDeltaTime <= Time.time; Time.fixedTime += Time.fixedDeltaTime)
 			{
-				foreach (MonoBehaviour behaviour in started)
-				{
-					if (Runs(behaviour))
-					{
-						Send(behaviour, message);
-					}
-				}
+				Send(started, "FixedUpdate");
+			}
+			foreach (string message in new[] { "Update", "LateUpdate", "OnGUI" })
+			{
+				Send(started, message);
 			}
 			while (s_Destroy.Count > 0)
 			{
@@ -103,7 +103,7 @@ namespace UnityEngine
 			s_Destroy.Clear();
 			Scenes.Clear();
 			s_iPendingLevel = s_iLoadedLevel = -1;
-			s_bInFrame = s_bLoading = false;
+			s_bInFrame = s_bLoading = s_bLoadingLevel = false;
 			Time.Reset();
 			Input.s_bHeld = false;
 			Input.s_Keys.Clear();
@@ -131,6 +131,7 @@ namespace UnityEngine
 		static void Load(int index)
 		{
 			s_iPendingLevel = -1;
+			s_bLoadingLevel = true;
 			foreach (GameObject gameObject in s_Objects.ToArray())
 			{
 				if (gameObject.transform.parent == null && !gameObject.m_bPersistent)
@@ -144,7 +145,7 @@ namespace UnityEngine
 			{
 				Scenes[index].Value();
 			}
-			s_bLoading = false;
+			s_bLoading = s_bLoadingLevel = false;
 			s_Behaviours.ToArray().ForEach(Wake);
 		}
 
@@ -163,6 +164,17 @@ namespace UnityEngine
 		}
 
 		static void ForEach<T>(this T[] items, Action<T> action) { Array.ForEach(items, action); }
+
+		static void Send(List<MonoBehaviour> behaviours, string message)
+		{
+			foreach (MonoBehaviour behaviour in behaviours)
+			{
+				if (Runs(behaviour))
+				{
+					Send(behaviour, message);
+				}
+			}
+		}
 
 		// a message is the parameterless method of that name on the most derived type, of any visibility
 		internal static void Send(MonoBehaviour behaviour, string message)

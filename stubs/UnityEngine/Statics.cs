@@ -13,6 +13,9 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeScale = 1;
 		public static int frameCount { get; private set; }
+		// Unity's default fixed step, and the game time that the fixed steps have covered
+		internal const float fixedDeltaTime = 0.02f;
+		internal static float fixedTime;
 
 		internal static void Advance(float unscaledDeltaTime)
 		{
@@ -24,7 +27,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			deltaTime = time = realtimeSinceStartup = 0;
+			deltaTime = time = fixedTime = realtimeSinceStartup = 0;
 			timeScale = 1;
 		}
 	}
@@ -62,6 +65,9 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static int loadedLevel { get { return Engine.s_iLoadedLevel; } }
+
+		// true from the old scene's teardown to the end of the new one's building
+		public static bool isLoadingLevel { get { return Engine.s_bLoadingLevel; } }
 
 		public static string loadedLevelName
 		{

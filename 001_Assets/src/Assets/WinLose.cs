@@ -41,7 +41,12 @@ public class WinLose : MonoBehaviour
 			}
 			else if (iTeam2HouseCount == 0)
 			{ 
-				Stats.Instance.SetUnlockedLevel(Stats.Instance.UnlockedLevel() + 1);
+				// unlock the level after the one just won, counted across the planets as the level list counts
+				int iLevelWon = GameManager.Instance.CurrentLevel;
+				for (int i = 0; i < GameManager.Instance.CurrentPlanet; i++)
+					iLevelWon += GameManager.Instance.PlanetLevels(i);
+				if (iLevelWon + 1 > Stats.Instance.UnlockedLevel())
+					Stats.Instance.SetUnlockedLevel(iLevelWon + 1);
 				GameObject.Find("GameState").GetComponent<GameState>().SwitchState(GameState.GAME_STATE.STATE_LEVEL_SUMMARY_VICTORY);
 			}
 		}

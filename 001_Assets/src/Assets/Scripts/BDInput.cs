@@ -5,6 +5,8 @@ public class BDInput : MonoBehaviour
 {
 	private static BDInput instance = null;
 
+	int m_iHandedFrame = -1;
+
 	public static BDInput Instance
 	{
 		get
@@ -23,9 +25,16 @@ public class BDInput : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 	}
 
-	// FixedUpdate runs ahead of every Update, so the buttons hold the click before the screens ask them
-	void FixedUpdate()
+	// OnGUI comes after every Update and LateUpdate of its frame, fixed step or none, paused or not: each frame's
+	// click is handed here once, and the buttons hold it until the screens ask them in the next frame's Update
+	void OnGUI()
 	{
+		if (m_iHandedFrame == Time.frameCount)
+		{
+			return;
+		}
+		m_iHandedFrame = Time.frameCount;
+
 		bool bClicked = Input.GetMouseButtonDown(0);
 		bool bHeld = Input.GetMouseButton(0);
 		if (!bClicked && !bHeld)

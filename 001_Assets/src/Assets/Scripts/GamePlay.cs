@@ -37,7 +37,7 @@ public class GamePlay : MonoBehaviour
 			BDAudioManager.Instance.PlayMusic((AudioClip)Resources.Load("Audio/Music/music_planet1"), true);
 			break;
 		case 1:
-			BDAudioManager.Instance.PlayMusic((AudioClip)Resources.Load("Audio/Music/music_planet6"), true);
+			BDAudioManager.Instance.PlayMusic((AudioClip)Resources.Load("Audio/Music/music_planet2"), true);
 			break;
 		case 2:
 			BDAudioManager.Instance.PlayMusic((AudioClip)Resources.Load("Audio/Music/music_planet3"), true);

@@ -170,7 +170,7 @@ public class ScreenLevelSelect : ScreenBase
 			}
 				
 			// the back button has been clicked
-			if(buttonBack.Clicked() || OuyaInput.GetButtonDown(OuyaButton.A,OuyaPlayer.P01))
+			if(buttonBack.Clicked() || (buttonBack.gameObject.active && OuyaInput.GetButtonDown(OuyaButton.A,OuyaPlayer.P01)))
 			{
 				clickedButton = buttonBack;
 			}

@@ -83,7 +83,7 @@ public class ScreenMap : ScreenBase
 	void CalculateStarTotal()
 	{
 		int iStars = 0;
-		int iPossibleStars = ((m_iTotalPlanets + 1) * 3) * 8;
+		int iPossibleStars = (m_iTotalPlanets * 3) * 8;
 		iPossibleStars--;	// don't include the last level, nobody ever collects all the stars in that...
 		
 		for (int i = 0; i < m_iTotalPlanets; i++)
@@ -242,8 +242,8 @@ public class ScreenMap : ScreenBase
     
     public void HideLevelSelect()
     {
-        buttonNextPlanet.transform.gameObject.active = true;
-        buttonPreviousPlanet.transform.gameObject.active = true;
+        buttonNextPlanet.transform.gameObject.active = m_iFirstPlay == 0 && CurrentPlanet < m_iTotalPlanets - 1;
+        buttonPreviousPlanet.transform.gameObject.active = m_iFirstPlay == 0 && CurrentPlanet > 0;
         
         m_bLevelSelectActive = false;
         GameObject.Find("Screen_LevelSelect").GetComponent<ScreenLevelSelect>().SwitchState(ScreenState.STATE_HIDING);

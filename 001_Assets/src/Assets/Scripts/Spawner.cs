@@ -69,6 +69,7 @@ public class Spawner : MonoBehaviour
 	{
 		if (newTarget == null)
 		{
+			FlaggedForDestroy = true;
 			return;
 		}
 

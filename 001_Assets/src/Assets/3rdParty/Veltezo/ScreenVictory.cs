@@ -123,6 +123,8 @@ public class ScreenVictory : ScreenBase {
 		int captured = 0;
 		foreach(GameObject building in buildings)
 		{
+			if(building.GetComponent<BaseBuilding>().IgnoredByStats)
+				--captureTarget;
 			if(building.GetComponent<BaseBuilding>().Team() == (int)BaseBuilding.TeamType.TEAM_FRIENDLY && !building.GetComponent<BaseBuilding>().IgnoredByStats)
 				++captured;
 		}

@@ -55,7 +55,7 @@ public class Boss4 : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
     {
-        m_fTimeTillBurryTick    = BurriedTime;
+        m_fTimeTillBurryTick    = TimeTillBurry;
         m_fBurriedTimeTick      = BurriedTime;
         m_BaseBuilding          = GetComponent<BaseBuilding>();
         m_Sprite                = GetComponent<Sprite>();

@@ -253,7 +253,7 @@ public class Boss5 : MonoBehaviour
     }
     public void OnDestroy()
     {
-        if (isShuttingDown == false)
+        if (isShuttingDown == false && !Application.isLoadingLevel)
         {
             Explode();
         }

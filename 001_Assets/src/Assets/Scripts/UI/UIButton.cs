@@ -130,7 +130,7 @@ public class UIButton : MonoBehaviour {
 			sound = null;
 		}
 		
-		if(bPlaySound && sound == null && soundClick != null)
+		if(bPlaySound && sound == null)
 		{
 			AudioClip sfx = soundClick;
 			if(sfx == null)

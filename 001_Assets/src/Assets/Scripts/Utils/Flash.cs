@@ -60,7 +60,7 @@ public class Flash : MonoBehaviour {
 	
 	public void StartFlash(float fOn, float fOff, int iReps, bool bFinishVis = true)
 	{
-		m_fTick = fOnTime;
+		m_fTick = fOn;
 		fOnTime = fOn;
 		fOffTime = fOff;
 		iRepetitions = iReps;
@@ -76,7 +76,7 @@ public class Flash : MonoBehaviour {
 	
 	void Finish()
 	{
-		gameObject.guiTexture.enabled = bFinishVisible;
+		gameObject.renderer.enabled = bFinishVisible;
 		m_bActive = false;
 	}
 	
