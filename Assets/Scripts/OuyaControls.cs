@@ -14,9 +14,7 @@ public class OuyaControls : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		Vector3 StickPos = new Vector3(OuyaInput.GetAxis(OuyaAxis.LX, OuyaPlayer.P01), OuyaInput.GetAxis(OuyaAxis.LY, OuyaPlayer.P01), 0.0f);
-		
-		Vector3 vInputResult = StickPos;
+		Vector3 vInputResult = new Vector3(OuyaInput.GetAxis(OuyaAxis.LX, OuyaPlayer.P01), OuyaInput.GetAxis(OuyaAxis.LY, OuyaPlayer.P01), 0.0f);
 		if ( vInputResult != new Vector3(0,0,0))
 		{
 			Vector3 vNewPosition = GetComponent<Sprite>().position + (vInputResult * MoveSpeed * Time.deltaTime);

@@ -25,16 +25,15 @@ public class ScreenGameplay : ScreenBase, OuyaSDK.IMenuButtonUpListener, OuyaSDK
 	void Awake()
 	{
 		// Register the menu button to launch the pause menu
-		OuyaSDK.IMenuButtonUpListener listener = (OuyaSDK.IMenuButtonUpListener)this;
 		OuyaSDK.registerMenuAppearingListener(this);
-		OuyaSDK.registerMenuButtonUpListener(listener);
+		OuyaSDK.registerMenuButtonUpListener(this);
 	}
 	
 	void OnDestroy()
 	{
 		// Remove the registered listeners.
 		OuyaSDK.unregisterMenuAppearingListener(this);
-		OuyaSDK.unregisterMenuButtonUpListener((OuyaSDK.IMenuButtonUpListener)this);
+		OuyaSDK.unregisterMenuButtonUpListener(this);
 	}
 	
 	/// <summary>

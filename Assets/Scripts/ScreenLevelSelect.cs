@@ -43,12 +43,12 @@ public class ScreenLevelSelect : ScreenBase
 
 		buttonLevels[0].GetComponent<LevelButton>().gridPosition = new Vector2(0, 0);
 		buttonLevels[1].GetComponent<LevelButton>().gridPosition = new Vector2(1, 0);
-		buttonLevels[2].GetComponent<LevelButton>().gridPosition = new Vector3(2, 0);
-		buttonLevels[3].GetComponent<LevelButton>().gridPosition = new Vector3(3, 0);
-		buttonLevels[4].GetComponent<LevelButton>().gridPosition = new Vector3(0, 1);
-		buttonLevels[5].GetComponent<LevelButton>().gridPosition = new Vector3(1, 1);
-		buttonLevels[6].GetComponent<LevelButton>().gridPosition = new Vector3(2, 1);
-		buttonLevels[7].GetComponent<LevelButton>().gridPosition = new Vector3(3, 1);
+		buttonLevels[2].GetComponent<LevelButton>().gridPosition = new Vector2(2, 0);
+		buttonLevels[3].GetComponent<LevelButton>().gridPosition = new Vector2(3, 0);
+		buttonLevels[4].GetComponent<LevelButton>().gridPosition = new Vector2(0, 1);
+		buttonLevels[5].GetComponent<LevelButton>().gridPosition = new Vector2(1, 1);
+		buttonLevels[6].GetComponent<LevelButton>().gridPosition = new Vector2(2, 1);
+		buttonLevels[7].GetComponent<LevelButton>().gridPosition = new Vector2(3, 1);
 
 		// Store their original scale
 		originalScale = buttonLevels[0].transform.localScale;

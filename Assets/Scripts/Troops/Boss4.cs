@@ -305,9 +305,7 @@ public class Boss4 : MonoBehaviour {
             return;
         }
 
-        Transform target    = m_Target.transform;
-
-        Vector3 vectorToTarget  = target.position - gun.position;
+        Vector3 vectorToTarget  = m_Target.position - gun.position;
         float angle             = Mathf.Atan2(vectorToTarget.x, vectorToTarget.y) * Mathf.Rad2Deg;
         if (angle < 0)
             angle += 360;

@@ -47,9 +47,7 @@ public class UIButton : MonoBehaviour {
 	{
 		bool inRect = false;
 		
-		Rect buttonRect = rect;
-		
-		inRect = buttonRect.Contains(mousePos);
+		inRect = rect.Contains(mousePos);
 		
 		return inRect;
 	}
