@@ -61,7 +61,7 @@ public class ScreenLevelSelect : ScreenBase
 			Destroy(levelButtonDummies[i].gameObject);
 		}
 		
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < MAX_LEVELS; i++)
 		{
 			buttonLevels[i].gameObject.GetComponent<LevelButton>().SetLevelNumber(i);
 		}
@@ -222,11 +222,11 @@ public class ScreenLevelSelect : ScreenBase
         if(screenMap.CurrentPlanet <= GameManager.Instance.PlanetReached())
         {
 			int iMaxLevel = GameManager.Instance.LevelReached(screenMap.CurrentPlanet);
-			if(iMaxLevel==8) iMaxLevel = 7;
+			if(iMaxLevel==MAX_LEVELS) iMaxLevel = MAX_LEVELS - 1;
 	        SetSelection(iMaxLevel);
 			
             // Unlock levels up to and including those which have been reached on this planet
-			for (int i = 0; i < 8; i++)
+			for (int i = 0; i < MAX_LEVELS; i++)
 			{
 				buttonLevels[i].gameObject.GetComponent<LevelButton>().SetUnlocked(i <= iMaxLevel);
 			}
@@ -235,7 +235,7 @@ public class ScreenLevelSelect : ScreenBase
 		{
 			SetSelection(-1);
 			
-			for (int i = 0; i < 8; i++)
+			for (int i = 0; i < MAX_LEVELS; i++)
 			{
 				buttonLevels[i].gameObject.GetComponent<LevelButton>().SetUnlocked(false);
 			}

@@ -99,7 +99,7 @@ public class ScreenPlanetComplete : ScreenBase {
 		if(m_fSpawnTick <= 0)
 		{
 			Transform trans = Instantiate(prefabFireworks[Random.Range(0,prefabFireworks.Length)]) as Transform;
-			trans.GetComponent<Sprite>().position = new Vector3(Random.Range(0f,480f),Random.Range(0f,320f),180);
+			trans.GetComponent<Sprite>().position = new Vector3(Random.Range(0f,Scale2D.Width),Random.Range(0f,Scale2D.Height),180);
 			
 			m_fSpawnTick = Random.Range(MinSpawn, MaxSpawn);
 		}
