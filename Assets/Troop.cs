@@ -59,10 +59,10 @@ public class Troop : MonoBehaviour
 		if (m_Sprite == null) return;
 		
 		// Turn on their blood trail to show they've been punctured
-		Transform end = Instantiate(prefabBlood) as Transform;
-		if (end.GetComponent<Sprite>() == null) return;
+		Transform blood = Instantiate(prefabBlood) as Transform;
+		if (blood.GetComponent<Sprite>() == null) return;
 		
-		end.GetComponent<Sprite>().position = m_Sprite.position + new Vector3(0, 0, 1);
+		blood.GetComponent<Sprite>().position = m_Sprite.position + new Vector3(0, 0, 1);
 		
 		// Destroy the troop from play
 		Destroy(gameObject);

@@ -105,8 +105,8 @@ public class BonusStar : MonoBehaviour
 		Collected = true;
 		GetComponent<BaseBuilding>().enabled = false;
 
-		Transform troop = Instantiate(prefabCollectEffect) as Transform;
-		troop.position = transform.position;
+		Transform collectEffect = Instantiate(prefabCollectEffect) as Transform;
+		collectEffect.position = transform.position;
 
 		Destroy(GetComponent<Flash>());
 	}

@@ -33,7 +33,7 @@ public class Boss6Manager : MonoBehaviour
    private float SpawnTick;
 
    public Transform prefabExplosion;
-   private Vector3 explosionPostion;
+   private Vector3 explosionPosition;
    public Transform prefabMolehill;
 
 
@@ -41,7 +41,7 @@ public class Boss6Manager : MonoBehaviour
    {
       ResetEyeActivationTimer();
       ResetEyeDeactivationTimer();
-      explosionPostion = bossSprite.transform.position + new Vector3(0,0,-5);
+      explosionPosition = bossSprite.transform.position + new Vector3(0,0,-5);
    }
 
    void Update () 
@@ -138,7 +138,7 @@ public class Boss6Manager : MonoBehaviour
       BDAudioManager.Instance.PlaySound((AudioClip)Resources.Load("Audio/FX/Bosses/4/explode"));
 
       Transform newExplosion = Instantiate(prefabExplosion) as Transform;
-      newExplosion.position = explosionPostion;
+      newExplosion.position = explosionPosition;
       newExplosion.localScale *= 2.0f;
    }
 

@@ -216,7 +216,7 @@ public class Controls : MonoBehaviour
 		{
 			Ray ray = Camera.main.ScreenPointToRay(mousePos);
 
-			RaycastHit raycasHit;
+			RaycastHit raycastHit;
 
 			float fStoredDistance = float.MaxValue;
 			GameObject pCurrentClosestObject = null;
@@ -227,7 +227,7 @@ public class Controls : MonoBehaviour
 				++index;
 				if (Object.GetComponent<BaseBuilding>().Targettable == true)
 				{
-					if (Object.collider.Raycast(ray, out raycasHit, 100000))
+					if (Object.collider.Raycast(ray, out raycastHit, 100000))
 					{
 						if (Object.GetComponent<BaseBuilding>().Team() != (int)BaseBuilding.TeamType.TEAM_FRIENDLY
 						    && selectedBuildings.Count > 0)
@@ -284,13 +284,13 @@ public class Controls : MonoBehaviour
 			GameObject pCurrentClosestObject = null;
 			int index = 0;
 			Ray ray = Camera.main.ScreenPointToRay(mousePos);
-			RaycastHit raycasHit;
+			RaycastHit raycastHit;
 			foreach (GameObject Object in aHousesObjects)
 			{
 				++index;
 				if (Object.GetComponent<BaseBuilding>().Targettable == true)
 				{
-					if (Object.collider.Raycast(ray, out raycasHit, 100000)) // arbitrarily large number
+					if (Object.collider.Raycast(ray, out raycastHit, 100000)) // arbitrarily large number
 					{
 						Vector3 objectPos = Object.transform.position;
 						objectPos.z = 0.0f;

@@ -8,7 +8,7 @@ public class GamePlay : MonoBehaviour
 	public int   EnergyProductionAmount = 5;
 	public int   TargetTimeSeconds = 120;
 	public int   EnergyStartValue = 0;
-	private float m_fFnergyProductionTick;
+	private float m_fEnergyProductionTick;
 
 	public int World = 0;
 	public int Level = 0;
@@ -75,10 +75,10 @@ public class GamePlay : MonoBehaviour
 		if (!ProduceEnergy)
 			return;
 
-		m_fFnergyProductionTick += Time.deltaTime;
-		if (m_fFnergyProductionTick >= EnergyProductionTime)
+		m_fEnergyProductionTick += Time.deltaTime;
+		if (m_fEnergyProductionTick >= EnergyProductionTime)
 		{
-			m_fFnergyProductionTick = 0.0f;
+			m_fEnergyProductionTick = 0.0f;
 			Stats.Instance.ModifyEnergy(EnergyProductionAmount);
 		}
 	}
