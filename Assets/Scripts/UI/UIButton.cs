@@ -45,11 +45,7 @@ public class UIButton : MonoBehaviour {
 
 	bool CheckRect(Vector3 mousePos)
 	{
-		bool inRect = false;
-		
-		inRect = rect.Contains(mousePos);
-		
-		return inRect;
+		return rect.Contains(mousePos);
 	}
 	
 	bool AlphaTest(Vector3 mousePos)
